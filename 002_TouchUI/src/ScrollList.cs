@@ -1,0 +1,138 @@
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+using System.Drawing.Drawing2D;
+using System.Collections.Generic;
+
+namespace TouchUI
+{
+	public class ScrollList : ScrollControl
+	{
+		public List<ScrollListItem> ListItems { get; set; }
+		public int ListItemHeight { get; set; }
+		public Brush HighBrush { get; set; }
+		public Brush GrayBrush { get; set; }
+		public int SelectedLine { get; set; }
+		
+		public ScrollList ()
+		{
+			this.ListItems = new List<ScrollListItem> ();
+			SelectedLine = -1;
+		}
+
+		public event EventHandler Selected;
+
+		protected virtual void OnSelected (EventArgs e)
+		{
+			if (this.Selected != null)
+			   this.Selected (this, e);
+		}
+		
+		public override void Paint (Graphics g)
+		{
+			DoAutomaticMotion();
+			
+			// ScrollTop is zero or negative when scrolled down, so its negation gives the first
+			// visible row.
+			int firstLine = Math.Max (-(this.ScrollTop/ListItemHeight), 0);
+			// Two extra rows cover a partly shown row at the top and bottom.
+			int lastLine = Math.Min (firstLine+(this.Rectangle.Height/ListItemHeight + 2), this.ListItems.Count) ;
+						
+			for (int i=firstLine; i<lastLine; i++)
+			{
+				if (i == SelectedLine)
+				{
+					this.ListItems[i].Selected = true;	
+				   g.FillRectangle (this.HighBrush, new Rectangle (0, 
+       	                                   this.Rectangle.Top + this.ListItemHeight*i + this.ScrollTop, 
+				                               this.Rectangle.Width, 
+				                               this.ListItemHeight));
+				}
+				else
+				{
+					this.ListItems[i].Selected = false;
+					if (i%2 == 1)
+			         g.FillRectangle (this.GrayBrush, new Rectangle (0, 
+			                                   this.Rectangle.Top + this.ListItemHeight*i + this.ScrollTop, 
+					                             this.Rectangle.Width, 
+			                                   this.ListItemHeight));
+				}
+					
+            // Each drawn item's bounds are refreshed here, so off-screen items keep stale bounds.
+            this.ListItems[i].Rectangle = new Rectangle (0, 
+           	                                   this.Rectangle.Top + this.ListItemHeight*i + this.ScrollTop, 
+			                                     this.Rectangle.Width, 
+	                                             this.ListItemHeight);
+			   this.ListItems[i].Paint (g);
+		   }
+		}
+		
+		public override void MouseUp (Point p)
+		{
+			base.MouseUp(p);
+			if (PointSelected)
+			{
+				// The list's own top offset is not subtracted here, unlike in Paint.
+				int line = p.Y - this.ScrollTop;
+				// A tap exactly at content offset 0 is ignored, as is one below the last row.
+				if (line > 0 && line < this.ListItemHeight*this.ListItems.Count)
+				{
+					int selectedLine = line/this.ListItemHeight;
+				   this.SelectedLine = selectedLine;
+					this.OnSelected (EventArgs.Empty);
+				}
+			}
+		}
+			
+			
+		
+		/// <summary>
+		/// Arrow keys move the selection and scroll so the new row is fully visible; Enter repeats
+		/// the Selected event.
+		/// </summary>
+		public override void KeyUp (KeyEventArgs e)
+		{
+			base.KeyUp(e);
+			
+			bool selected = false;
+			if (e.KeyCode == Keys.Up && SelectedLine > 0)
+			{
+				SelectedLine--;
+				selected = true;
+			}
+			if (e.KeyCode == Keys.Down && SelectedLine < this.ListItems.Count-1)
+			{
+				SelectedLine++;
+				selected = true;
+			}
+			
+			if (selected)
+			{
+				// Row above the view: raise ScrollTop so the row's top sits at zero.
+				int onScreenTop = ListItemHeight*SelectedLine + ScrollTop;
+				if (onScreenTop < 0)
+				{
+					ScrollTop -= onScreenTop;
+				}
+				
+				int onScreenBottom = ListItemHeight*SelectedLine + ListItemHeight + ScrollTop;
+				if (onScreenBottom > (this.Rectangle.Height - this.Rectangle.Top))
+					ScrollTop += (this.Rectangle.Height - this.Rectangle.Top - onScreenBottom);
+			}
+			
+			if (e.KeyCode == Keys.Enter && SelectedLine > -1)
+				OnSelected (EventArgs.Empty);
+
+			e.Handled = true;
+		}
+	}
+	
+	public class ScrollListItem : Control
+	{
+		public bool Selected { get; set; }
+		
+		public ScrollListItem ()
+		{
+		}
+	}
+}
