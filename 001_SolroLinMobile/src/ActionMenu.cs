@@ -87,6 +87,7 @@ namespace SolroLin.Mobile
             SelectedBtn = CurrentBtn;
             _paintImage = Create(_orgImage, _selImage);
             handleMouseUp = false;
+            if (Execute != null) Execute(this, new ExecuteCommandEventArgs { CommandText = Commands[SelectedBtn] });
         }
 
         /// <summary>

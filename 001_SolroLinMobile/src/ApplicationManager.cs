@@ -1,6 +1,6 @@
 using LinkedService.Mobile;
 using LinkedService.Mobile.ServiceEntities;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using System.Linq;
 using System.Windows.Forms;
 using TouchUI.System.Mobile.Mvc;

@@ -1,3 +1,4 @@
+using TouchUI;
 using LinkedService.Mobile.ServiceEntities;
 using System.Drawing;
 using TouchUI.System.Mobile.Mvc;

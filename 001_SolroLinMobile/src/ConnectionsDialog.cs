@@ -1,3 +1,4 @@
+using TouchUI;
 using System.Mobile.Mvc;
 using SolroLin.Mobile.Properties;
 using TouchUI.System.Mobile.Mvc;
@@ -154,6 +155,8 @@ namespace SolroLin.Mobile
                 return;
             }
             scrollList.MouseUp(p);
+            if (scrollList.HorizontalGesture > 0 && OnBackEvent != null)
+                OnBackEvent(this, EventArgs.Empty);
         }
         #endregion
         public override void KeyDown(KeyEventArgs e)

@@ -331,7 +331,8 @@ namespace SolroLin.Mobile
             {
                 foreach (MenuItem item in MenuMenu.MenuItems)
                     item.Enabled = true;
-                MenuMenu.MenuItems.Remove(AuthenticateMenu);
+                if (MenuMenu.MenuItems.Contains(AuthenticateMenu))
+                    MenuMenu.MenuItems.Remove(AuthenticateMenu);
                 AuthenticateMenu.Enabled = false;
             }
 
@@ -374,6 +375,7 @@ namespace SolroLin.Mobile
             }
             else
                 e.Graphics.DrawImage(Common.Instance.PaintBitmap, clientRectangle, clientRectangle, GraphicsUnit.Pixel);
+            actionMenu.Paint(e.Graphics);
         }
 
         private void exitBtn_Click(object sender, EventArgs e)

@@ -9,6 +9,7 @@ using Microsoft.Practices.Mobile.ContainerModel;
 using System.Mobile.Mvc;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
+using Container = Microsoft.Practices.Mobile.ContainerModel.Container;
 using TouchUI.System.Mobile.Mvc;
 
 namespace SolroLin.Mobile

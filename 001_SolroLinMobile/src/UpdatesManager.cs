@@ -1,3 +1,4 @@
+using TouchUI;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

@@ -3,6 +3,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Drawing.Drawing2D;
 using System.Collections.Generic;
+using TouchUI.System.Mobile.Mvc;
 
 namespace TouchUI
 {
@@ -125,14 +126,47 @@ namespace TouchUI
 
 			e.Handled = true;
 		}
+
+		/// <summary>
+		/// Scrolls so that the header row with that text is at the top, as far as the list's end
+		/// allows; nothing when there is none.
+		/// </summary>
+		public void MoveToItem (string text)
+		{
+			int line = ListItems.FindIndex (item => item is HeaderListItem && ((HeaderListItem)item).Text == text);
+			if (line < 0)
+				return;
+			ScrollTop = Math.Max (-ListItemHeight*line, Math.Min (0, Rectangle.Height - ScrollHeight));
+		}
 	}
 	
 	public class ScrollListItem : Control
 	{
 		public bool Selected { get; set; }
+		/// <summary>The person or update that the row shows.</summary>
+		public object ContainedItem { get; set; }
+		public int Height { get; set; }
 		
 		public ScrollListItem ()
 		{
+		}
+	}
+
+	/// <summary>A letter header row.</summary>
+	public class HeaderListItem : ScrollListItem
+	{
+		public string Text { get; private set; }
+
+		public HeaderListItem (string text)
+		{
+			Text = text;
+		}
+
+		public override void Paint (Graphics g)
+		{
+			g.FillRectangle (Common.Instance.BlueBrush, Rectangle);
+			g.DrawString (Text, Common.Instance.SubFont, Brushes.White, Rectangle.Left + 10*Common.Instance.ScreenFactor,
+			              Rectangle.Top + (Rectangle.Height - Common.Instance.SubFont.Height)/2);
 		}
 	}
 }
