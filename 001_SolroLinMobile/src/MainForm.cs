@@ -46,7 +46,7 @@ namespace SolroLin.Mobile
         upKeyPressed = false;
         /// <summary>
         /// Zoom chord state: None, then ZoomChosen after F20 follows Up or Down, then ZoomIn or
-        /// ZoomOut on the next key.
+        /// ZoomOut when Up or Down is released, applied when F20 is released.
         /// </summary>
         PropagateAction zoomAction = PropagateAction.None;
 
@@ -228,20 +228,20 @@ namespace SolroLin.Mobile
         }
 
         /// <summary>
-        /// Called on KeyUp. Only F20 released while in ZoomChosen applies a zoom, and any other key
-        /// first resets zoomAction. Up lowers ZoomFactor by 1 and Down raises it by 1, e.g. factor
-        /// 3 becomes 2 on zoom in.
+        /// Called on KeyUp. Up or Down released in ZoomChosen picks ZoomIn or ZoomOut, F20 released
+        /// then applies it, and any other key resets zoomAction. Up lowers ZoomFactor by 1 and Down
+        /// raises it by 1, e.g. factor 3 becomes 2 on zoom in.
         /// </summary>
         private bool Zooming(KeyEventArgs key)
         {
             bool zooming = false;
-            if (zoomAction == PropagateAction.ZoomChosen)
+            if (zoomAction != PropagateAction.None)
             {
                 if (key.KeyCode == Keys.Down)// zoom out
                     zoomAction = PropagateAction.ZoomOut;
                 else if (key.KeyCode == Keys.Up)// zoom in
                     zoomAction = PropagateAction.ZoomIn;
-                else
+                else if (key.KeyCode != Keys.F20)
                     zoomAction = PropagateAction.None;
 
                 if (key.KeyCode == Keys.F20)
