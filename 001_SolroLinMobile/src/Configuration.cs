@@ -21,7 +21,7 @@ namespace SolroLin.Mobile
             _cache = new Dictionary<string, object>();
             // Default dump path is stored before loading, so a registry value of the same name
             // overrides it.
-            SetItem("DumpPath", ".\\Application Data\\SolroLin for Windows Mobile");
+            _cache["DumpPath"] = ".\\Application Data\\SolroLin for Windows Mobile";
             LoadCache();
         }       
 
