@@ -4,5 +4,5 @@
 set -euo pipefail
 cd "$(dirname "$0")"
 dotnet build tests/Tests.csproj
-runner="${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tools/net472/xunit.console.exe"
+runner="$(dotnet msbuild tests/Tests.csproj -getProperty:NuGetPackageRoot)xunit.runner.console/2.9.3/tools/net472/xunit.console.exe"
 HOME="$(mktemp -d)" MONO_IOMAP=all xvfb-run -a -s "-screen 0 240x320x24" mono "$runner" tests/bin/Debug/net48/Tests.dll
