@@ -166,21 +166,21 @@ namespace LinkedService.Mobile
             try
             {
                 T result = call(Load());
-                Succesfull = true;
-                LastError = null;
+                Report(null);
                 return result;
             }
             catch (Exception e)
             {
-                Fail(e);
+                Report(e);
                 return default(T);
             }
         }
 
-        internal void Fail(Exception e)
+        /// <summary>Describes the last call: successful when there is no error.</summary>
+        private void Report(Exception error)
         {
-            Succesfull = e == null;
-            LastError = e;
+            Succesfull = error == null;
+            LastError = error;
         }
 
         /// <summary>
@@ -209,13 +209,13 @@ namespace LinkedService.Mobile
         {
             if (string.IsNullOrEmpty(repository.RequestToken) || code != repository.VerifierCode)
             {
-                Fail(new UnauthorizedAccessException("The verifier code is not the one on the sign-in page."));
+                Report(new UnauthorizedAccessException("The verifier code is not the one on the sign-in page."));
                 return false;
             }
             repository.AccessToken = Guid.NewGuid().ToString("N");
             repository.RequestToken = string.Empty;
             repository.VerifierCode = string.Empty;
-            Fail(null);
+            Report(null);
             return true;
         }
 
