@@ -121,8 +121,8 @@ namespace TouchUI
 				this.DoAutomaticMotion ();
 			}
 			
-			// A release within 5 px vertically of the press counts as a tap.
-			PointSelected = Math.Abs (p.Y - mouseDownPoint.Y) < 5;
+			// A release within 5 px vertically of the press, and not a swipe, counts as a tap.
+			PointSelected = Math.Abs (p.Y - mouseDownPoint.Y) < 5 && Math.Abs (this.mouseDownPoint.X - p.X) <= 50;
 			// Horizontal travel over 50 px is kept as a swipe; positive means the finger moved
 			// left.
 			if (Math.Abs (this.mouseDownPoint.X - p.X) > 50)
