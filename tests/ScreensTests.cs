@@ -228,6 +228,7 @@ public class ScreensTests
         var view = App.Resolve<InviteView>();
         Assert.True(App.Item(view, Strings.Ok).Enabled);
         App.Click(view, Strings.Ok);
+        Assert.Same(App.Resolve<ProfileDialog>(), App.Top);
         Assert.Contains("<To>m15</To>", File.ReadAllText(App.Data));
         Assert.Empty(App.Messages);
 

@@ -108,14 +108,14 @@ namespace TouchUI.System.Mobile.Mvc
         }
 
         /// <summary>
-        /// Hides the view on top when it is another one, initializes controller T with the
-        /// parameters and shows its view.
+        /// Hides the view on top when it is another one, unless a form opens over a dialog, which
+        /// stays under it; initializes controller T with the parameters and shows its view.
         /// </summary>
         public void Navigate<T>(params object[] parameters) where T : Controller
         {
             T controller = provider.GetController<T>();
             IView view = controller.View;
-            if (current != null && current != view)
+            if (current != null && current != view && !(current is ViewDialog && view is Form))
                 current.Hide();
             current = view;
             controller.Initialize(parameters);
