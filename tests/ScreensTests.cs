@@ -43,21 +43,29 @@ public class ScreensTests
     [Fact]
     public void GroupUpdatesKeepsOnePerPersonAndTypeADayAndAddsLaterConnections()
     {
+        Func<int, int, long> at = (day, hour) => (long)(new DateTime(2026, 12, day, hour, 0, 0, DateTimeKind.Utc) - new DateTime(1970, 1, 1)).TotalMilliseconds;
         Func<string, int, string, Update> update = (type, day, person) => new Update
         {
             UpdateType = type,
-            Timestamp = (long)(new DateTime(2026, 12, day, 12, 0, 0, DateTimeKind.Utc) - new DateTime(1970, 1, 1)).TotalMilliseconds,
+            Timestamp = at(day, 12),
             UpdateContent = new UpdateContent { Person = new Person { Id = "p", Connections = new Connections { Items = new Collection<Person> { new Person { Id = person } } } } }
         };
+        Func<int, string, Update> status = (hour, text) => new Update
+        {
+            UpdateType = "STAT",
+            Timestamp = at(12, hour),
+            UpdateContent = new UpdateContent { Person = new Person { Id = "s", CurrentStatus = text } }
+        };
         var network = new Network { Updates = new Updates { Items = new Collection<Update> {
-            update("CONN", 12, "a"), update("CONN", 12, "b"), update("STAT", 12, "c"), update("CONN", 11, "d") } } };
+            update("CONN", 12, "a"), update("CONN", 12, "b"), update("STAT", 12, "c"), status(13, "newer"), status(11, "older"), update("CONN", 11, "d") } } };
 
         var grouped = ((Network)App.Call(App.Resolve<UpdatesController>(), "GroupUpdates", network)).Updates;
 
-        Assert.Equal(new[] { "CONN", "STAT", "CONN" }, grouped.Items.Select(u => u.UpdateType));
+        Assert.Equal(new[] { "CONN", "STAT", "STAT", "CONN" }, grouped.Items.Select(u => u.UpdateType));
         Assert.Equal(new[] { "a", "b" }, grouped.Items[0].UpdateContent.Person.Connections.Items.Select(p => p.Id));
-        Assert.Equal("d", grouped.Items[2].UpdateContent.Person.Connections.Items.Single().Id);
-        Assert.Equal(3, grouped.Total);
+        Assert.Equal("newer", grouped.Items[2].UpdateContent.Person.CurrentStatus);
+        Assert.Equal("d", grouped.Items[3].UpdateContent.Person.Connections.Items.Single().Id);
+        Assert.Equal(4, grouped.Total);
     }
 
     [Fact]

@@ -84,11 +84,12 @@ namespace SolroLin.Mobile
                         // Assumes the merged update has at least one connection item.
                         existing.UpdateContent.Person.Connections.Items.Add(u.UpdateContent.Person.Connections.Items[0]);
                     }
-                    else
+                    else if (u.Timestamp > existing.Timestamp)
                     {
                         // With no connection list to append to, the newer content replaces the
-                        // older.
+                        // older, in whatever order the service gives them.
                         existing.UpdateContent = u.UpdateContent;
+                        existing.Timestamp = u.Timestamp;
                     }
                 }
             }
