@@ -94,9 +94,9 @@ public class ProgramTests
         App.Reset();
         App.Config.SetItem("CurrentUser", "");
         App.Config.SetItem("MainScreen", "Connections");
-        NavigatorService.Navigator.Navigate<StatusController>();
+        NavigatorService.Navigator.Navigate<ProfileController>();
         App.Main.UpdateView("Permission");
-        App.Run(() => App.Top != null);
+        App.Run(() => App.Top is ConnectionsDialog);
         App.Config.SetItem("MainScreen", "");
 
         Assert.Equal("m00", App.Config.GetItem<string>("CurrentUser"));
