@@ -16,6 +16,10 @@ public class TouchUITests
         control.DoAutomaticMotion();
         // -30 dragged, then 0.32 x 0.9 x -500 (25 x -30 = -750 clamped to -500) in the next frame.
         Assert.Equal(-174, control.ScrollTop);
+        control.MouseDown(new Point(0, 300));
+        control.MouseUp(new Point(0, 300));
+        control.DoAutomaticMotion();
+        Assert.Equal(-174, control.ScrollTop);
 
         control = new ScrollControl { Rectangle = new Rectangle(0, 0, 100, 100), ScrollHeight = 1000, ScrollTop = 100 };
         control.DoAutomaticMotion();
@@ -60,5 +64,10 @@ public class TouchUITests
             list.KeyUp(new KeyEventArgs(Keys.Up));
         Assert.Equal(0, list.SelectedLine);
         Assert.Equal(0, list.ScrollTop);
+
+        list.Rectangle = new Rectangle(0, 20, 100, 100);
+        list.MouseDown(new Point(5, 45));
+        list.MouseUp(new Point(5, 45));
+        Assert.Equal(1, list.SelectedLine);
     }
 }

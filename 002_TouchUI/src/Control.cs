@@ -82,6 +82,8 @@ namespace TouchUI
 		public override void MouseDown (Point p)
 		{
 			this.mouseIsDown = true;
+			// A touch stops the fling under way.
+			this.velocity = 0;
 			this.mouseDownPoint = p;
 			this.previousPoint = this.mouseDownPoint;		
 		}

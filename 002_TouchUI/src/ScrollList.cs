@@ -73,8 +73,8 @@ namespace TouchUI
 			base.MouseUp(p);
 			if (PointSelected)
 			{
-				// The list's own top offset is not subtracted here, unlike in Paint.
-				int line = p.Y - this.ScrollTop;
+				// The list's own top offset is subtracted, as in Paint.
+				int line = p.Y - this.Rectangle.Top - this.ScrollTop;
 				// A tap exactly at content offset 0 is ignored, as is one below the last row.
 				if (line > 0 && line < this.ListItemHeight*this.ListItems.Count)
 				{
