@@ -101,6 +101,11 @@ public class ProgramTests
 
         Assert.Equal("m00", App.Config.GetItem<string>("CurrentUser"));
         Assert.Same(App.Resolve<ConnectionsDialog>(), App.Top);
+
+        App.Config.SetItem("CurrentUser", "");
+        File.Delete(App.Data);
+        App.Send("Authenticate");
+        Assert.Equal(new[] { ApplicationManager.Service.LastError.Message }, App.Messages);
     }
 
     [Fact]
@@ -199,11 +204,15 @@ public class ProgramTests
         var settings = new Configuration();
         settings.SetItem("MaxNrOfUpdates", 25);
         settings.SetItem("NetworkPermission", true);
+        settings.SetItem("DigitsOnly", "4711");
+        settings.SetItem("DumpPath", "/tmp/dumps");
         Assert.Equal(7, settings.GetItem("Fresh" + Guid.NewGuid().ToString("N"), 7));
 
         var again = new Configuration();
         Assert.Equal(25, again.GetItem<int>("MaxNrOfUpdates"));
         Assert.True(again.GetItem<bool>("NetworkPermission"));
+        Assert.Equal("4711", again.GetItem<string>("DigitsOnly"));
+        Assert.Equal("/tmp/dumps", again.GetItem<string>("DumpPath"));
         Assert.Contains(again.ContainedItems, name => name.StartsWith("Fresh"));
         Assert.Equal("25", Registry.CurrentUser.OpenSubKey("Software\\SolroLin for Windows Mobile").GetValue("MaxNrOfUpdates").ToString());
     }

@@ -1,7 +1,9 @@
 using System;
 using System.Collections.ObjectModel;
+using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using LinkedService.Mobile.ServiceEntities;
 using SolroLin.Mobile;
@@ -23,10 +25,16 @@ public class ScreensTests
     public void UpdatesOpenThePeopleOfAConnectionUpdateOrTheProfileAndASwipeGoesBack()
     {
         App.Reset();
+        typeof(UpdatesController).GetField("_updates", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(App.Resolve<UpdatesController>(), null);
+        File.Delete(App.Data);
+        App.Send("Updates");
+        Assert.Equal(new[] { ApplicationManager.Service.LastError.Message }, App.Messages);
+        App.Reset();
         App.Send("Updates");
         var updates = App.Resolve<UpdatesDialog>();
         Assert.Same(updates, App.Top);
         var items = updates.Model.Items.ToList();
+        Assert.NotEmpty(items);
         Assert.Equal(items.Count, App.List(updates).ListItems.Count);
 
         TapRow(App.List(updates), items.FindIndex(u => u.UpdateType == "CONN" && u.UpdateContent.Person.Id == "m03"));
@@ -56,16 +64,18 @@ public class ScreensTests
             Timestamp = at(12, hour),
             UpdateContent = new UpdateContent { Person = new Person { Id = "s", CurrentStatus = text } }
         };
+        Func<string, Update> job = poster => new Update { UpdateType = "JOBP", Timestamp = at(12, 12), UpdateContent = new UpdateContent { Job = new Job { Poster = new Person { Id = poster } } } };
         var network = new Network { Updates = new Updates { Items = new Collection<Update> {
-            update("CONN", 12, "a"), update("CONN", 12, "b"), update("STAT", 12, "c"), status(13, "newer"), status(11, "older"), update("CONN", 11, "d") } } };
+            update("CONN", 12, "a"), update("CONN", 12, "b"), new Update { UpdateType = "CONN", Timestamp = at(12, 12), UpdateContent = new UpdateContent { Person = new Person { Id = "p" } } },
+            update("STAT", 12, "c"), status(13, "newer"), status(11, "older"), job("x"), job("y"), update("CONN", 11, "d") } } };
 
         var grouped = ((Network)App.Call(App.Resolve<UpdatesController>(), "GroupUpdates", network)).Updates;
 
-        Assert.Equal(new[] { "CONN", "STAT", "STAT", "CONN" }, grouped.Items.Select(u => u.UpdateType));
+        Assert.Equal(new[] { "CONN", "STAT", "STAT", "JOBP", "JOBP", "CONN" }, grouped.Items.Select(u => u.UpdateType));
         Assert.Equal(new[] { "a", "b" }, grouped.Items[0].UpdateContent.Person.Connections.Items.Select(p => p.Id));
         Assert.Equal("newer", grouped.Items[2].UpdateContent.Person.CurrentStatus);
-        Assert.Equal("d", grouped.Items[3].UpdateContent.Person.Connections.Items.Single().Id);
-        Assert.Equal(4, grouped.Total);
+        Assert.Equal("d", grouped.Items[5].UpdateContent.Person.Connections.Items.Single().Id);
+        Assert.Equal(6, grouped.Total);
     }
 
     [Fact]
@@ -74,10 +84,16 @@ public class ScreensTests
         var expected = new[] { "PICT:Picture", "PICU:Picture", "CONN:Connection", "NCON:NewConnection", "STAT:Status",
             "PRFU:Profile", "JGRP:Group", "PROF:Profession", "APPS:Application", "APPM:Application",
             "PREC:Recommendation", "JOBP:JobPosting", "QSTN:Other", "ANSW:Other", "XXXX:Other" };
-        foreach (var pair in expected.Select(e => e.Split(':')))
+        using (var g = Graphics.FromImage(new Bitmap(240, 320)))
         {
-            var update = new Update { UpdateType = pair[0], UpdateContent = new UpdateContent { Person = new Person { Id = "p" } } };
-            Assert.Equal(pair[1] + "UpdateListItem", UpdateItemFactory.Create(0, update).GetType().Name);
+            foreach (var pair in expected.Select(e => e.Split(':')))
+            {
+                var update = new Update { UpdateType = pair[0], UpdateContent = new UpdateContent { Person = new Person { Id = "p" } } };
+                var item = UpdateItemFactory.Create(0, update);
+                Assert.Equal(pair[1] + "UpdateListItem", item.GetType().Name);
+                item.Paint(g);
+            }
+            UpdateItemFactory.Create(0, new Update { UpdateType = "PREC", UpdateContent = new UpdateContent() }).Paint(g);
         }
     }
 

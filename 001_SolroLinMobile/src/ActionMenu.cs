@@ -74,9 +74,9 @@ namespace SolroLin.Mobile
             // Commands must be set and non-empty before any move, or the division throws.
             int width = _commandWidth / Commands.Length;
             CurrentBtn = p.X / width;
-            // The index can only exceed the count at the right edge; it then falls back to the
+            // The index can only reach the count at the right edge; it then falls back to the
             // last selection.
-            if (CurrentBtn > Commands.Length) CurrentBtn = SelectedBtn;
+            if (CurrentBtn >= Commands.Length) CurrentBtn = SelectedBtn;
         }
 
         public override void MouseUp(Point p)
@@ -85,6 +85,7 @@ namespace SolroLin.Mobile
             // No move since start means no button was hit, so a tap alone selects nothing.
             if (CurrentBtn == -1) return;
             SelectedBtn = CurrentBtn;
+            if (_paintImage != _orgImage) _paintImage.Dispose();
             _paintImage = Create(_orgImage, _selImage);
             handleMouseUp = false;
             if (Execute != null) Execute(this, new ExecuteCommandEventArgs { CommandText = Commands[SelectedBtn] });

@@ -95,6 +95,7 @@ namespace SolroLin.Mobile
                         _cache[valueName] = value;
                     }
                 }                
+                key.Close();
             }
         }
 
@@ -105,13 +106,17 @@ namespace SolroLin.Mobile
 
         /// <summary>
         /// An absent name is stored with the default, both in the cache and the registry, then
-        /// returned; the cast throws if the cached type differs from T.
+        /// returned; a string is read back as text, else the cast throws if the cached type differs
+        /// from T.
         /// </summary>
         public T GetItem<T>(string name, T def)
         {
             if (!_cache.ContainsKey(name))
                 SetItem(name, def);
 
+            // Text of digits alone is loaded as an int, so a string is read back through ToString.
+            if (typeof(T) == typeof(string))
+                return (T)(object)_cache[name].ToString();
             return (T)_cache[name];
         }
 

@@ -79,10 +79,10 @@ namespace SolroLin.Mobile
             // screen factor.
             var width = Rectangle.Width - HSpacing- ImageSize - (16 * base.ScreenFactor);
 
-            var firstLine = Common.Instance.TruncateOneLine(g, person.Name, Common.Instance.Font, width);
+            var firstLine = Common.Instance.TruncateOneLine(g, person.Name, Common.Instance.SmallBoldFont, width);
             // The second line is placed below the measured height of the first, measured with
-            // SubFont.
-            var firstLineMeasure = g.MeasureString(firstLine, Common.Instance.SubFont).ToSize();
+            // SmallBoldFont, the font it is drawn in.
+            var firstLineMeasure = g.MeasureString(firstLine, Common.Instance.SmallBoldFont).ToSize();
 
             g.DrawString(firstLine, Common.Instance.SmallBoldFont, brush, Rectangle.Left + (HSpacing+ImageSize), Rectangle.Top + 8);
 

@@ -49,7 +49,7 @@ namespace SolroLin.Mobile
                 this.ExceptionLbl.Location = new Point(3, 13);
                 this.ExceptionLbl.Size = new Size(234, 215);
                 this.ExceptionLbl.Text = Model.ExceptionMessage;
-                this.Name = Strings.ErrorHeader;
+                this.Text = Strings.ErrorHeader;
             }
             // Show the ExceptionLabel
             this.ExceptionLbl.Visible = Model.ExceptionOccured;

@@ -337,9 +337,9 @@ namespace SolroLin.Mobile
             }
 
             // Invite is allowed only for a last viewed person who is not a first-degree connection
-            // (Distance 1) and is not the current user.
+            // (Distance 1) and is not the current user, and never while only Authenticate is enabled.
             InviteMenu.Enabled = false;
-            if (ApplicationManager.LastPerson != null
+            if (!AuthenticateMenu.Enabled && ApplicationManager.LastPerson != null
                 && ApplicationManager.LastPerson.Distance != 1
                 && ApplicationManager.LastPerson.Id != ApplicationManager.Configuration.GetItem<string>("CurrentUser"))
                 InviteMenu.Enabled = true;

@@ -92,6 +92,7 @@ namespace SolroLin.Mobile
                     if(!ApplicationManager.Service.Succesfull)
                     {
                         ApplicationManager.NavigateToErrorHandling();
+                        return;
                     }
                     
                     // The user id is fetched and stored only on the first successful run, when

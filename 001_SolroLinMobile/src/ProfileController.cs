@@ -68,6 +68,7 @@ namespace SolroLin.Mobile
                     if (!ApplicationManager.Service.Succesfull)
                     {
                         ApplicationManager.NavigateToErrorHandling();
+                        return;
                     }
                     else if (view.ViewData.Model.Distance>0)
                         view.ViewData.Model = ApplicationManager.Service.GetProfileByMemberIdF(_person.Id);

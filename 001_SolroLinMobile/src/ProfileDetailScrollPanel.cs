@@ -133,7 +133,7 @@ namespace SolroLin.Mobile
                     // After a failed allocation, associations, honors and education are left out
                     // so the content needs less height.
                     failed = true;
-                    valid = true;
+                    valid = false;
                 }
             }
             while(!valid);
@@ -279,6 +279,7 @@ namespace SolroLin.Mobile
                 }
             }
             
+            gx.Dispose();
             // Shrinks the scroll range to the content so KeyUp stops at the last entry.
             ScrollHeight = top;
             g.DrawImage(bmpOffscreen,
@@ -481,10 +482,11 @@ namespace SolroLin.Mobile
             // corners.
             if (measure.Height < 24) measure.Height = 30;
             
-            GraphicsExtensions.DrawRoundedRectangle(          
-                 g,new Pen(boxBorder) { DashStyle = DashStyle.Dash }, boxBackground,
-                 new Rectangle((int)b.Left, (int)b.Top, (int)b.Width, measure.Height),
-                 new Size(24, 24));
+            using (Pen pen = new Pen(boxBorder) { DashStyle = DashStyle.Dash })
+                GraphicsExtensions.DrawRoundedRectangle(
+                     g, pen, boxBackground,
+                     new Rectangle((int)b.Left, (int)b.Top, (int)b.Width, measure.Height),
+                     new Size(24, 24));
 
             g.DrawString(s, f,
                 Common.Instance.FontBrush,
@@ -504,10 +506,11 @@ namespace SolroLin.Mobile
             // Trims one gap so boxes of neighbouring entries do not touch.
             int measure = height - (Spacing);
             
-            GraphicsExtensions.DrawRoundedRectangle(
-                 g, new Pen(boxBorder) { DashStyle = DashStyle.Dash }, boxBackground,
-                 new Rectangle((int)b.Left, (int)b.Top, (int)b.Width, measure),
-                 new Size(24, 24));
+            using (Pen pen = new Pen(boxBorder) { DashStyle = DashStyle.Dash })
+                GraphicsExtensions.DrawRoundedRectangle(
+                     g, pen, boxBackground,
+                     new Rectangle((int)b.Left, (int)b.Top, (int)b.Width, measure),
+                     new Size(24, 24));
         }
         #region DrawString
 
@@ -551,8 +554,10 @@ namespace SolroLin.Mobile
             else if (e.KeyCode == Keys.Down)
             {
                 ScrollTop -= Rectangle.Height / 4;
-                // Down stops where the content bottom meets the view bottom.
+                // Down stops where the content bottom meets the view bottom, and at 0 for content
+                // shorter than the view.
                 if (ScrollTop < (Rectangle.Height - Rectangle.Top - ScrollHeight)) ScrollTop = Rectangle.Height - Rectangle.Top - ScrollHeight;
+                if (ScrollTop > 0) ScrollTop = 0;
             }
             else if (e.KeyCode == Keys.Right && currentImage < 1)
             {                

@@ -50,9 +50,9 @@ namespace SolroLin.Mobile
             var result = new List<Person>();
             // The limit is read once per search; 50 applies when the setting is absent.
             var maxResults = ApplicationManager.Configuration.GetItem<int>("MaxNrOfSearchResults", 50);
-            // Pages are fetched ten at a time, so the loop ends exactly only when the limit is a
-            // multiple of ten. With 50 it asks for offsets 0, 10, 20, 30, 40 and stops.
-            for (var i = 0; i != maxResults; i = i + 10)
+            // Pages are fetched ten at a time while the offset is below the limit. With 50 it asks
+            // for offsets 0, 10, 20, 30, 40 and stops.
+            for (var i = 0; i < maxResults; i = i + 10)
             {
                 var search = ApplicationManager.Service.SearchByNameAndCompany(name, company, i, 10);
 

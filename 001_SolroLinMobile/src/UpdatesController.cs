@@ -70,7 +70,8 @@ namespace SolroLin.Mobile
                 }
                 if (u.UpdateContent.Person == null)
                 {
-                    u.UpdateContent.Person = new Person() { Id = "" };
+                    // A job posting is kept apart per poster.
+                    u.UpdateContent.Person = new Person() { Id = u.UpdateContent.Job != null && u.UpdateContent.Job.Poster != null ? u.UpdateContent.Job.Poster.Id : "" };
                 }
                 var existing = currentPeople.Find(item => item.UpdateContent.Person.Id == u.UpdateContent.Person.Id && item.UpdateType == u.UpdateType);
                 if (existing == null)
@@ -81,8 +82,10 @@ namespace SolroLin.Mobile
                 {
                     if (existing.UpdateContent.Person.Connections != null)
                     {
-                        // Assumes the merged update has at least one connection item.
-                        existing.UpdateContent.Person.Connections.Items.Add(u.UpdateContent.Person.Connections.Items[0]);
+                        // The later update adds its first connection, where it has one.
+                        if (u.UpdateContent.Person.Connections != null && u.UpdateContent.Person.Connections.Items != null
+                            && u.UpdateContent.Person.Connections.Items.Count != 0)
+                            existing.UpdateContent.Person.Connections.Items.Add(u.UpdateContent.Person.Connections.Items[0]);
                     }
                     else if (u.Timestamp > existing.Timestamp)
                     {
@@ -106,7 +109,7 @@ namespace SolroLin.Mobile
 
         protected override void OnInitialize(params object[] parameters)
         {                     
-            // Loads only once per controller; later initializations reuse the grouped updates.
+            // Loads until a load succeeds; later initializations reuse the grouped updates.
             if (_updates == null)
             {
                 var network = ApplicationManager.Service.GetNetworkUpdates(NetworkUpdateType.CONN, ApplicationManager.Configuration.GetItem<int>("MaxNrOfUpdates", 50), 0, DateTime.MinValue, DateTime.MinValue);
@@ -118,6 +121,7 @@ namespace SolroLin.Mobile
                 if (!ApplicationManager.Service.Succesfull)
                 {                   
                     ApplicationManager.NavigateToErrorHandling();
+                    _updates = null;
                     
                     return;
                 }

@@ -89,7 +89,7 @@ namespace SolroLin.Mobile
             RectangleF r;
                 // The text is offset 8 pixels down and its width leaves 16 pixels per screen
                 // factor on the right.
-                r = new RectangleF(Rectangle.Left + HSpacing + curImageSize + left, Rectangle.Top + 8 + top, Rectangle.Width - 16*ScreenFactor - left - curImageSize, ItemHeight);
+                r = new RectangleF(Rectangle.Left + HSpacing + curImageSize + left, Rectangle.Top + 8 + top, Rectangle.Width - HSpacing - 16*ScreenFactor - left - curImageSize, ItemHeight);
 
 
             var size = g.MeasureString(s, f, r);
@@ -133,7 +133,7 @@ namespace SolroLin.Mobile
 
             if (update.UpdateContent != null && update.UpdateContent.Person != null)
             {                
-                s = Common.Instance.TruncateOneLine(g, update.UpdateContent.Person.Name, Common.Instance.Font, desiredWidth);
+                s = Common.Instance.TruncateOneLine(g, update.UpdateContent.Person.Name, Common.Instance.SmallBoldFont, desiredWidth);
                 // The name is trimmed to one line so the update text below always starts at a
                 // steady place.
                 DrawString(g, 0, 0, s, Common.Instance.SmallBoldFont, Common.Instance.BlueBrush);
@@ -165,8 +165,8 @@ namespace SolroLin.Mobile
             base.Paint(g);
             var toPeople = string.Empty;
             var connections = new List<string>();
-            // Assumes the person and their connection list exist; only the item list may be null.
-            if (update.UpdateContent.Person.Connections.Items != null)
+            // Assumes the person exists; the connection list and its items may be null.
+            if (update.UpdateContent.Person.Connections != null && update.UpdateContent.Person.Connections.Items != null)
             {
                 foreach (var item in update.UpdateContent.Person.Connections.Items)
                 {
@@ -346,7 +346,7 @@ namespace SolroLin.Mobile
         {
             // Received recommendations take priority; given ones are listed only when none were
             // received.
-            if (update.UpdateContent.Person != null && update.UpdateContent.Person.ReceivedRecommendations != null)
+            if (update.UpdateContent.Person != null && update.UpdateContent.Person.ReceivedRecommendations != null && update.UpdateContent.Person.ReceivedRecommendations.Count > 0)
             {
                 People = new People { Items = new Collection<Person>() };
                 People.Items.Add(update.UpdateContent.Person);
@@ -368,6 +368,8 @@ namespace SolroLin.Mobile
         public override void Paint(Graphics g)
         {
             base.Paint(g);
+            if (update.UpdateContent.Person == null)
+                return;
             if (update.UpdateContent.Person.ReceivedRecommendations != null && update.UpdateContent.Person.ReceivedRecommendations.Count > 0 && update.UpdateContent.Person.ReceivedRecommendations[0].Recommender != null)
             {
                 DrawString(g, drawfrom, 0, string.Format(Strings.RecommendationUpdate, update.UpdateContent.Person.ReceivedRecommendations[0].Recommender.Name, update.UpdateContent.Person.ReceivedRecommendations[0].Snippet), Common.Instance.SmallFont);
